@@ -1,0 +1,18 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
+
+namespace Ralvovan.Planner.Internal.Authentication;
+
+/// <summary>
+/// Adds the bearer token only to requests under the configured base address. When no token can be
+/// obtained, it throws AccessTokenNotAvailableException.
+/// </summary>
+public class ApiAuthorizationRequestMessageHandler : AuthorizationMessageHandler
+{
+    public ApiAuthorizationRequestMessageHandler(IAccessTokenProvider provider, NavigationManager navigation)
+        : base(provider, navigation)
+    {
+        var scopes = new[] { "api://YOUR_API_APP_ID/access_as_user" };
+        ConfigureHandler(["https://api-internal.planner.example/api/"], scopes);
+    }
+}
