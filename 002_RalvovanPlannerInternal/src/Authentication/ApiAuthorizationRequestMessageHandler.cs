@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
+using Microsoft.Extensions.Configuration;
 
 namespace Ralvovan.Planner.Internal.Authentication;
 
@@ -9,10 +10,10 @@ namespace Ralvovan.Planner.Internal.Authentication;
 /// </summary>
 public class ApiAuthorizationRequestMessageHandler : AuthorizationMessageHandler
 {
-    public ApiAuthorizationRequestMessageHandler(IAccessTokenProvider provider, NavigationManager navigation)
+    public ApiAuthorizationRequestMessageHandler(IAccessTokenProvider provider, NavigationManager navigation, IConfiguration configuration)
         : base(provider, navigation)
     {
         var scopes = new[] { "api://YOUR_API_APP_ID/access_as_user" };
-        ConfigureHandler(["https://api-internal.planner.example/api/"], scopes);
+        ConfigureHandler([configuration["InternalApi:BaseAddress"]], scopes);
     }
 }

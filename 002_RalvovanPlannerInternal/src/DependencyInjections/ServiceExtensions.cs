@@ -27,7 +27,7 @@ public static class ServiceExtensions
     {
         // frameworks
         services.AddAuthentication(configuration);
-        services.AddAuthenticatedHttpClient();
+        services.AddAuthenticatedHttpClient(configuration);
         services.AddSyncfusion();
 
         services.AddServices();
@@ -37,13 +37,13 @@ public static class ServiceExtensions
     /// Requests made through the named client, and through an injected HttpClient, pass through the
     /// handler that attaches the user's access token.
     /// </summary>
-    private static void AddAuthenticatedHttpClient(this IServiceCollection services)
+    private static void AddAuthenticatedHttpClient(this IServiceCollection services, IConfiguration configuration)
     {
         // add authorization header handler
         services.AddScoped<ApiAuthorizationRequestMessageHandler>();
 
         // register internal api named client
-        services.AddHttpClient("InternalApiClient", client => client.BaseAddress = new Uri("https://api-internal.planner.example/api/"))
+        services.AddHttpClient("InternalApiClient", client => client.BaseAddress = new Uri(configuration["InternalApi:BaseAddress"]))
             .AddHttpMessageHandler<ApiAuthorizationRequestMessageHandler>();
 
         // create scoped named client implementation to get IHttpClientFactory solved

@@ -30,6 +30,9 @@ public class MainLayout : LayoutComponentBase
 
     private List<SidebarItem> SidebarItems { get; } =
     [
+        new("home", "Home", "e-icons e-home", false, null, "/"),
+        new("teamTasks", "Task del team", "e-icons e-check-box", false, null, "/teamTasks"),
+        new("teamTimeEntries", "Tempi tracciati", "e-icons e-clock", false, null, "/teamTimeEntries"),
     ];
 
     /// <summary>

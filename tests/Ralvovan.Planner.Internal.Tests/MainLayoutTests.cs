@@ -1,0 +1,51 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Ralvovan.Planner.Internal.Layout;
+using Ralvovan.Planner.Internal.Services;
+
+namespace Ralvovan.Planner.Internal.Tests;
+
+public class MainLayoutTests : BunitContext
+{
+    private NavigationManager navigation;
+
+    /// <summary>
+    /// Signs the user in, opens the address and renders the layout there.
+    /// </summary>
+    private IRenderedComponent<MainLayout> RenderAt(string address, string user, params string[] roles)
+    {
+        this.Services.AddScoped<SessionState>();
+        this.AddAuthorization().SetAuthorized(user).SetRoles(roles);
+        this.navigation = this.Services.GetRequiredService<NavigationManager>();
+        this.navigation.NavigateTo(address);
+        return this.Render<MainLayout>();
+    }
+
+    [Fact]
+    public void NonAdminAskingForAnAdminPage_IsSentToTheRoot()
+    {
+        var layout = this.RenderAt("/teamTasks", "anna");
+
+        layout.WaitForAssertion(() => Assert.Equal("http://localhost/", this.navigation.Uri));
+        layout.Find("button.menu").Click();
+        Assert.Equal("/", layout.Find("li.e-active a").GetAttribute("href"));
+    }
+
+    [Fact]
+    public void Admin_StaysAndTheMenuMarksTheCurrentPage()
+    {
+        var layout = this.RenderAt("/teamTimeEntries", "marco", "Admin");
+        Assert.Contains("marco", layout.Find("header").TextContent);
+        Assert.Empty(layout.FindAll("aside"));
+
+        layout.Find("button.menu").Click();
+        Assert.Equal(["Home", "Task del team", "Tempi tracciati"], layout.FindAll("li a").Select(x => x.TextContent));
+        Assert.Equal("/teamTimeEntries", layout.Find("li.e-active a").GetAttribute("href"));
+        Assert.Equal("http://localhost/teamTimeEntries", this.navigation.Uri);
+
+        layout.InvokeAsync(() => this.navigation.NavigateTo("/teamTasks"));
+        layout.WaitForAssertion(() => Assert.Equal("/teamTasks", layout.Find("li.e-active a").GetAttribute("href")));
+        layout.Find("button.menu").Click();
+        Assert.Empty(layout.FindAll("aside"));
+    }
+}
