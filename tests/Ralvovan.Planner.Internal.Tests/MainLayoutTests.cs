@@ -1,3 +1,4 @@
+using System.Security.Claims;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Ralvovan.Planner.Internal.Layout;
@@ -12,10 +13,10 @@ public class MainLayoutTests : BunitContext
     /// <summary>
     /// Signs the user in, opens the address and renders the layout there.
     /// </summary>
-    private IRenderedComponent<MainLayout> RenderAt(string address, string user, params string[] roles)
+    private IRenderedComponent<MainLayout> RenderAt(string address, string user, params Claim[] claims)
     {
         this.Services.AddScoped<SessionState>();
-        this.AddAuthorization().SetAuthorized(user).SetRoles(roles);
+        this.AddAuthorization().SetAuthorized(user).SetClaims(claims);
         this.navigation = this.Services.GetRequiredService<NavigationManager>();
         this.navigation.NavigateTo(address);
         return this.Render<MainLayout>();
@@ -24,7 +25,7 @@ public class MainLayoutTests : BunitContext
     [Fact]
     public void NonAdminAskingForAnAdminPage_IsSentToTheRoot()
     {
-        var layout = this.RenderAt("/teamTasks", "anna");
+        var layout = this.RenderAt("/teamTasks", "anna", new Claim("roles", "[\"Reader\"]"));
 
         layout.WaitForAssertion(() => Assert.Equal("http://localhost/", this.navigation.Uri));
         layout.Find("button.menu").Click();
@@ -34,7 +35,8 @@ public class MainLayoutTests : BunitContext
     [Fact]
     public void Admin_StaysAndTheMenuMarksTheCurrentPage()
     {
-        var layout = this.RenderAt("/teamTimeEntries", "marco", "Admin");
+        // As the signed-in account holds the token's roles array: one claim with its JSON text.
+        var layout = this.RenderAt("/teamTimeEntries", "marco", new Claim("roles", "[\"Reader\",\"Admin\"]"));
         Assert.Contains("marco", layout.Find("header").TextContent);
         Assert.Empty(layout.FindAll("aside"));
 

@@ -1,3 +1,4 @@
+using System.Text.Json;
 using Microsoft.AspNetCore.Components.Authorization;
 
 namespace Ralvovan.Planner.Internal.Services;
@@ -11,7 +12,8 @@ public class SessionState(AuthenticationStateProvider authenticationStateProvide
     public bool IsAuthenticated { get; private set; }
 
     /// <summary>
-    /// The app role Admin, which Microsoft identity sends in the token's "roles" claim.
+    /// The app role Admin, which Microsoft identity sends in the token's "roles" array; the
+    /// signed-in account keeps that array as one claim holding its JSON text, e.g. ["Admin"].
     /// </summary>
     public bool IsAdmin { get; private set; }
 
@@ -19,6 +21,7 @@ public class SessionState(AuthenticationStateProvider authenticationStateProvide
     {
         var user = (await authenticationStateProvider.GetAuthenticationStateAsync()).User;
         this.IsAuthenticated = user.Identity?.IsAuthenticated == true;
-        this.IsAdmin = this.IsAuthenticated && (user.IsInRole("Admin") || user.HasClaim("roles", "Admin"));
+        this.IsAdmin = this.IsAuthenticated
+            && user.FindAll("roles").Any(x => (x.Value.StartsWith('[') ? JsonSerializer.Deserialize<string[]>(x.Value) : [x.Value]).Contains("Admin"));
     }
 }
