@@ -58,10 +58,10 @@ namespace Ralvovan.ClickUp.Requests
             if (Subtasks) queryParams.Append("&subtasks=true");
             // Array filters repeat the key once per item, for example two statuses give
             // "statuses[]=a&statuses[]=b".
-            if (Statuses is { Length: > 0 }) foreach (var status in Statuses) queryParams.Append($"&statuses[]={status}");
+            if (Statuses is { Length: > 0 }) foreach (var status in Statuses) queryParams.Append($"&statuses[]={Uri.EscapeDataString(status)}");
             if (IncludeClosed) queryParams.Append("&include_closed=true");
             if (AssigneeIds is { Length: > 0 }) foreach (var assigneeId in AssigneeIds) queryParams.Append($"&assignees[]={assigneeId}");
-            if (Tags is { Length: > 0 }) foreach (var tag in Tags) queryParams.Append($"&tags[]={tag}");
+            if (Tags is { Length: > 0 }) foreach (var tag in Tags) queryParams.Append($"&tags[]={Uri.EscapeDataString(tag)}");
             // Dates are sent as raw numbers and only when greater than zero, so zero or negative
             // values cannot be used as bounds.
             if (DueDateGt > 0) queryParams.Append($"&due_date_gt={DueDateGt}");
@@ -72,9 +72,9 @@ namespace Ralvovan.ClickUp.Requests
             if (DateUpdatedLt > 0) queryParams.Append($"&date_updated_lt={DateUpdatedLt}");
             if (DateDoneGt > 0) queryParams.Append($"&date_done_gt={DateDoneGt}");
             if (DateDoneLt > 0) queryParams.Append($"&date_done_lt={DateDoneLt}");
-            // The filters are sent as a JSON array in one parameter, unencoded; the shared options
+            // The filters are sent as a JSON array in one parameter, URL-escaped; the shared options
             // and the JsonPropertyName attributes set the key names.
-            if (CustomFields is { Length: > 0 }) queryParams.Append($"&custom_fields={JsonSerializer.Serialize(CustomFields, ClickUpJsonOptions.Options)}");
+            if (CustomFields is { Length: > 0 }) queryParams.Append($"&custom_fields={Uri.EscapeDataString(JsonSerializer.Serialize(CustomFields, ClickUpJsonOptions.Options))}");
             // Removes only the ampersand that every appended pair starts with.
             return queryParams.ToString().TrimStart('&');
         }

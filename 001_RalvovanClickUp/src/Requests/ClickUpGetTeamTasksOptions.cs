@@ -109,7 +109,8 @@ public class ClickUpGetTeamTasksOptions
     /// <summary>
     /// Builds the query without a leading '?'; every present parameter is written as
     /// "&amp;name=value" and the first '&amp;' is trimmed at the end. With no filters set the
-    /// result is an empty string. Values are appended as they stand, with no URL escaping.
+    /// result is an empty string. Ids and numbers are appended as they stand; status and tag names
+    /// and the custom field JSON are URL-escaped, so '&amp;', '+' or '#' in them stay in the value.
     /// </summary>
     internal string ToQueryString()
     {
@@ -146,7 +147,7 @@ public class ClickUpGetTeamTasksOptions
 
         if (Statuses?.Length > 0)
             foreach (var status in Statuses)
-                builder.Append($"&statuses[]={status}");
+                builder.Append($"&statuses[]={Uri.EscapeDataString(status)}");
 
         if (IncludeClosed)
             builder.Append("&include_closed=true");
@@ -157,7 +158,7 @@ public class ClickUpGetTeamTasksOptions
 
         if (Tags?.Length > 0)
             foreach (var tag in Tags)
-                builder.Append($"&tags[]={tag}");
+                builder.Append($"&tags[]={Uri.EscapeDataString(tag)}");
 
         // Date bounds are raw longs; zero or negative means "not set" and is skipped.
         if (DueDateGt > 0)
@@ -186,9 +187,9 @@ public class ClickUpGetTeamTasksOptions
 
         // Custom field filters are sent as one JSON array in a single parameter, serialized with
         // the shared options so the relaxed encoder keeps characters like quotes and '='
-        // unescaped.
+        // unescaped in the JSON, which is then URL-escaped as a whole.
         if (CustomFields?.Length > 0)
-            builder.Append($"&custom_fields={JsonSerializer.Serialize(CustomFields, ClickUpJsonOptions.Options)}");
+            builder.Append($"&custom_fields={Uri.EscapeDataString(JsonSerializer.Serialize(CustomFields, ClickUpJsonOptions.Options))}");
 
         return builder.ToString().TrimStart('&');
     }
