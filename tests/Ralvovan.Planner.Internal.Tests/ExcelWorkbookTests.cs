@@ -47,4 +47,20 @@ public class ExcelWorkbookTests
             new[] { saved.Cell(4, 2), saved.Cell(4, 3), saved.Cell(4, 4), saved.Cell(4, 5), saved.Cell(3, 5) }.Select(x => x.Style.NumberFormat.Format));
         Assert.Empty(saved.Cell(3, 3).Style.NumberFormat.Format);
     }
+
+    [Fact]
+    public void RowsAfterARowHeader_GoBelowTheRowsAlreadyWritten()
+    {
+        using var workbook = new ExcelWorkbook("Foglio");
+        var sheet = workbook.GetSheet(0);
+        sheet.Header("Nome");
+        sheet.Row();
+        sheet.Column().Text = "a";
+        sheet.RowHeader();
+        sheet.Header("Gruppo");
+        sheet.Row();
+        sheet.Column().Text = "b";
+
+        Assert.Equal(["Gruppo", "Nome", "a", "b"], Enumerable.Range(1, 4).Select(x => sheet.Sheet[x, 1].Text));
+    }
 }

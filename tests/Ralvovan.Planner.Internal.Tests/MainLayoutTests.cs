@@ -30,6 +30,10 @@ public class MainLayoutTests : BunitContext
         layout.WaitForAssertion(() => Assert.Equal("http://localhost/", this.navigation.Uri));
         layout.Find("button.menu").Click();
         Assert.Equal("/", layout.Find("li.e-active a").GetAttribute("href"));
+
+        // An allowed page keeps its query string.
+        layout.InvokeAsync(() => this.navigation.NavigateTo("/personalTasks?id=5"));
+        Assert.Equal("http://localhost/personalTasks?id=5", this.navigation.Uri);
     }
 
     [Fact]

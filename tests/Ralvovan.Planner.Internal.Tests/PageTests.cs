@@ -74,7 +74,7 @@ public class PageTests : PlannerContext
         page.WaitForAssertion(() => Assert.Single(this.JSInterop.Invocations["downloadFileFromStream"]));
         Assert.Equal("/api/timeEntries/team?startDate=2026-11-01&endDate=2026-11-30", this.Requests.Single());
         var (name, sheet) = this.Download();
-        Assert.Equal("Task totali 2026-11-01 2026-11-30.xlsx", name);
+        Assert.Equal("Tempi tracciati 2026-11-01 2026-11-30.xlsx", name);
         Assert.Equal("Tempi Tracciati", sheet.Name);
         Assert.Equal(["Lista", "Utente", "Tags", "Data Inizio", "Data Fine", "Tempo", "Task", "Stato Task", "Id", "Link"],
             sheet.Row(1).Cells(1, 10).Select(x => x.GetString()));

@@ -155,12 +155,14 @@ public class ExcelSheet
     }
 
     /// <summary>
-    /// Pushes the existing rows down and restarts the header columns at 1.
+    /// Pushes the existing rows down, the current row with them, and restarts the header columns
+    /// at 1.
     /// </summary>
     public void RowHeader()
     {
         HeaderLength = 0;
         Sheet.InsertRow(1);
+        _row++;
     }
 
     /// <summary>

@@ -65,10 +65,10 @@ public class MainLayout : LayoutComponentBase
             return;
         }
 
-        // This keeps only the first path segment. For example, base + "personalTasks/5" gives
-        // "personalTasks".
+        // This keeps only the first path segment, without the query or fragment. For example,
+        // base + "personalTasks/5" and base + "personalTasks?id=5" both give "personalTasks".
         var url = this.NavigationManager.Uri.Replace(this.NavigationManager.BaseUri, "");
-        if (url.Contains('/')) url = url[..url.IndexOf('/')];
+        url = url.Split('/', '?', '#')[0];
         if (!this.Session.IsAdmin && !string.IsNullOrEmpty(url) && !_allowedNotAdminPages.Contains(url))
         {
             // Non-admins asking for any other page are sent to the root. The navigation raises

@@ -35,14 +35,15 @@ public class TeamTasksPage : ComponentBase
     private string ErrorMessage { get; set; }
 
     /// <summary>
-    /// Runs after the form submits. When the call succeeds but returns nothing, nothing is
-    /// downloaded and ErrorMessage is left as it was, so an earlier error stays on screen.
+    /// Runs after the form submits. A successful call clears an earlier error, and when it returns
+    /// nothing, nothing is downloaded.
     /// </summary>
     private async Task SubmitAsync()
     {
         var result = await this.ApiClient.GetTeamTasks(this.Input);
         if (result.IsSuccess)
         {
+            this.ErrorMessage = null;
             if (result.Value?.Count > 0)
             {
                 using (var workbook = new ExcelWorkbook("Task Personali"))

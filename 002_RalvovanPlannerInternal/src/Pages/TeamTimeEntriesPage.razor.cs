@@ -50,6 +50,7 @@ public class TeamTimeEntriesPage : ComponentBase
         var result = await ApiClient.GetTeamTimeEntries(Input);
         if (result.IsSuccess)
         {
+            this.ErrorMessage = null;
             if (result.Value?.Count > 0)
             {
                 using (var workbook = new ExcelWorkbook("Tempi Tracciati"))
@@ -108,7 +109,7 @@ public class TeamTimeEntriesPage : ComponentBase
                         // Rewind so the download reads the saved workbook from its first byte.
                         stream.Position = 0;
 
-                        await this.DownloadFileService.SaveAsAsync($"Task totali {this.Input.StartDate:yyyy-MM-dd} {this.Input.EndDate:yyyy-MM-dd}.xlsx", stream);
+                        await this.DownloadFileService.SaveAsAsync($"Tempi tracciati {this.Input.StartDate:yyyy-MM-dd} {this.Input.EndDate:yyyy-MM-dd}.xlsx", stream);
                     }
                 }
             }
