@@ -62,10 +62,13 @@ public class PageTests : PlannerContext
     [Fact]
     public void TeamTimeEntries_DownloadsWorkbookOfTheRange()
     {
-        this.Reply = """
+        // A timer started two hours ago and still running.
+        var started = DateTimeOffset.UtcNow.AddHours(-2).ToUnixTimeMilliseconds();
+        this.Reply = $$$"""
             {"data":[{"id":"e1","task":{"id":"t1","name":"Menu","status":{"status":"in progress"}},"user":{"id":1,"username":"anna"},
               "start":"1793613600000","end":"1793622600000","duration":"9000000","task_url":"https://app.clickup.com/t/t1",
-              "task_location":{"list_name":"Sviluppo"},"task_tags":[{"name":"backend"}]}]}
+              "task_location":{"list_name":"Sviluppo"},"task_tags":[{"name":"backend"}]},
+              {"id":"e2","task":{"id":"t2","name":"Menu"},"start":"{{{started}}}","duration":"-{{{started}}}"}]}
             """;
         var page = this.Render<TeamTimeEntriesPage>();
 
@@ -82,5 +85,6 @@ public class PageTests : PlannerContext
         Assert.Equal(new DateTime(2026, 11, 2, 10, 0, 0), sheet.Cell(2, 4).GetDateTime());
         Assert.Equal(2.5, sheet.Cell(2, 6).GetDouble());
         Assert.Equal(["Menu", "IN PROGRESS", "t1", "https://app.clickup.com/t/t1"], sheet.Row(2).Cells(7, 10).Select(x => x.GetString()));
+        Assert.InRange(sheet.Cell(3, 6).GetDouble(), 1.99, 2.01);
     }
 }

@@ -84,8 +84,10 @@ public class TeamTimeEntriesPage : ComponentBase
                         row.Add(item.End);
                         // Duration arrives as text in milliseconds. Commas are turned into dots
                         // and the text is parsed with the invariant culture, so "3600000,5" and
-                        // "3600000.5" both give about 1 hour.
-                        row.Add(TimeSpan.FromMilliseconds(Convert.ToDouble(item.Duration.Replace(",", "."), CultureInfo.InvariantCulture)).TotalHours);
+                        // "3600000.5" both give about 1 hour. A running timer has minus its start
+                        // instant instead, so its hours are the time elapsed until now.
+                        var duration = Convert.ToDouble(item.Duration.Replace(",", "."), CultureInfo.InvariantCulture);
+                        row.Add(TimeSpan.FromMilliseconds(duration < 0 ? DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + duration : duration).TotalHours);
                         row.Add(item.Task.TaskClass?.Name);
                         // The status is uppercased so the same status always looks the same in the
                         // column and its filter.
