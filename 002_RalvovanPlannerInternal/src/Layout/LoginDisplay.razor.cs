@@ -1,8 +1,8 @@
-using System;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 
 namespace Ralvovan.Planner.Internal.Layout;
@@ -18,30 +18,30 @@ public class LoginDisplay : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<AuthorizeView>(0);
-        __builder.AddAttribute(1, "Authorized", (RenderFragment<AuthenticationState>)((context) => (__builder2) =>
+        __builder.AddAttribute(1, "Authorized", (RenderFragment<AuthenticationState>)((context) => (authorizedBuilder) =>
         {
-            __builder2.OpenElement(2, "span");
-            __builder2.AddAttribute(3, "class", "me-3");
+            authorizedBuilder.OpenElement(2, "span");
+            authorizedBuilder.AddAttribute(3, "class", "me-3");
             // Identity.Name may be null, in which case the span renders empty.
-            __builder2.AddContent(4, context.User.Identity?.Name);
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(5, "        \r\n        ");
-            __builder2.OpenComponent<Syncfusion.Blazor.Buttons.SfButton>(6);
-            __builder2.AddComponentParameter(7, "Content", "Logout");
-            __builder2.AddComponentParameter(8, "CssClass", "e-inherit login");
+            authorizedBuilder.AddContent(4, context.User.Identity?.Name);
+            authorizedBuilder.CloseElement();
+            authorizedBuilder.AddMarkupContent(5, "        \r\n        ");
+            authorizedBuilder.OpenComponent<Syncfusion.Blazor.Buttons.SfButton>(6);
+            authorizedBuilder.AddComponentParameter(7, "Content", "Logout");
+            authorizedBuilder.AddComponentParameter(8, "CssClass", "e-inherit login");
             // NavigateToLogout carries the navigation state the authentication page needs in order
             // to accept a sign-out; a plain NavigateTo to the same path does not sign the user
             // out.
-            __builder2.AddComponentParameter(9, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new Action(BeginLogout))));
-            __builder2.CloseComponent();
+            authorizedBuilder.AddComponentParameter(9, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BeginLogout));
+            authorizedBuilder.CloseComponent();
         }));
-        __builder.AddAttribute(10, "NotAuthorized", (RenderFragment<AuthenticationState>)((context) => (__builder2) =>
+        __builder.AddAttribute(10, "NotAuthorized", (RenderFragment<AuthenticationState>)((context) => (notAuthorizedBuilder) =>
         {
-            __builder2.OpenComponent<Syncfusion.Blazor.Buttons.SfButton>(11);
-            __builder2.AddComponentParameter(12, "Content", "Login");
-            __builder2.AddComponentParameter(13, "CssClass", "e-inherit login");
-            __builder2.AddComponentParameter(14, "OnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action<Microsoft.AspNetCore.Components.Web.MouseEventArgs>)(e => BeginLogin(e)))));
-            __builder2.CloseComponent();
+            notAuthorizedBuilder.OpenComponent<Syncfusion.Blazor.Buttons.SfButton>(11);
+            notAuthorizedBuilder.AddComponentParameter(12, "Content", "Login");
+            notAuthorizedBuilder.AddComponentParameter(13, "CssClass", "e-inherit login");
+            notAuthorizedBuilder.AddComponentParameter(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BeginLogin));
+            notAuthorizedBuilder.CloseComponent();
         }));
         __builder.CloseComponent();
     }
@@ -49,7 +49,7 @@ public class LoginDisplay : ComponentBase
     [Inject]
     private NavigationManager Navigation { get; set; }
 
-    private void BeginLogin(Microsoft.AspNetCore.Components.Web.MouseEventArgs args)
+    private void BeginLogin(MouseEventArgs args)
     {
         // This is a plain navigation, so no return URL is passed along.
         Navigation.NavigateTo("authentication/login");
