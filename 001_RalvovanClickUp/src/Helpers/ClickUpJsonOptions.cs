@@ -56,11 +56,9 @@ public class ClickUpTimeEntryTaskConverter : JsonConverter<ClickUpTimeEntryTaskO
         switch (reader.TokenType)
         {
             case JsonTokenType.String:
-                var stringValue = reader.GetString();
-                return new ClickUpTimeEntryTaskOrString { String = stringValue };
+                return new ClickUpTimeEntryTaskOrString { String = reader.GetString() };
             case JsonTokenType.StartObject:
-                var objectValue = System.Text.Json.JsonSerializer.Deserialize<ClickUpTimeEntryTask>(ref reader, options);
-                return new ClickUpTimeEntryTaskOrString { TaskClass = objectValue };
+                return new ClickUpTimeEntryTaskOrString { TaskClass = JsonSerializer.Deserialize<ClickUpTimeEntryTask>(ref reader, options) };
         }
         throw new Exception("Cannot unmarshal type ClickUpTimeEntryTaskOrString");
     }
@@ -70,12 +68,12 @@ public class ClickUpTimeEntryTaskConverter : JsonConverter<ClickUpTimeEntryTaskO
         // String takes priority when both are set; if neither is set, writing throws.
         if (value.String != null)
         {
-            System.Text.Json.JsonSerializer.Serialize(writer, value.String, options);
+            JsonSerializer.Serialize(writer, value.String, options);
             return;
         }
         if (value.TaskClass != null)
         {
-            System.Text.Json.JsonSerializer.Serialize(writer, value.TaskClass, options);
+            JsonSerializer.Serialize(writer, value.TaskClass, options);
             return;
         }
         throw new Exception("Cannot marshal type ClickUpTimeEntryTaskOrString");
