@@ -477,7 +477,7 @@ public class ExcelSheet
 /// </summary>
 public class ExcelDataTable
 {
-    public System.Data.DataTable Table { get; private set; } = new System.Data.DataTable();
+    public DataTable Table { get; private set; } = new DataTable();
 
     public int RowCount => Table.Rows.Count;
 
@@ -517,7 +517,7 @@ public class ExcelDataTable
         if (Table.Rows is { Count: > 0 })
         {
             // Two rows are duplicates only when every column value is equal.
-            Table = Table.AsEnumerable().Distinct(System.Data.DataRowComparer.Default).CopyToDataTable();
+            Table = Table.AsEnumerable().Distinct(DataRowComparer.Default).CopyToDataTable();
         }
     }
 
